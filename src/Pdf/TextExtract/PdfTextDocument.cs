@@ -1,0 +1,210 @@
+using System;
+using System.ComponentModel;
+using System.Collections;
+
+using Atalasoft.Imaging;
+using Atalasoft.Imaging.Codec.Pdf;
+using Atalasoft.Licensing;
+
+namespace Atalasoft.Pdf.TextExtract
+{
+    public unsafe partial class PdfTextDocument : IDisposable
+    {
+        private FPDF_FILEACCESS* _streamInfo;
+        private StreamAdapter _streamAdapter;
+        private ArrayList _pages;
+        private int _pageCount;
+        private bool _disposed;
+        private bool _lineEnd;
+        private bool _pageEnd;
+
+        private static object _licenseManagerLock = new Object();
+        private static int _evaluationDays = -1; // -1 means no license check yet performed.
+
+        /// <summary>
+        /// Uses the stream library variant rather than the rendering one.
+        /// </summary>
+        static PdfTextDocument()
+        {
+            PdfTextDocument.Initialize();
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!_disposed)
+            {
+                _disposed = true;
+
+                // Pages are released before the stream adapter they depend on.
+                DisposePages(disposing);
+
+                if (disposing)
+                {
+                    StreamAdapter stream = _streamAdapter;
+                    if (stream != null)
+                    {
+                        stream.Dispose();
+                        _streamAdapter = null;
+                    }
+                }
+
+                // The native block is freed even when not disposing, since the GC does not own it.
+                FPDF_FILEACCESS* streamInfo = _streamInfo;
+                if (streamInfo != null)
+                {
+                    Module1.delete(streamInfo);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public int PageCount
+        {
+            get
+            {
+                return _pageCount;
+            }
+        }
+
+        public bool OutputLineEnd
+        {
+            get { return _lineEnd; }
+            set { _lineEnd = value; }
+        }
+
+        public bool OutputPageEnd
+        {
+            get { return _pageEnd; }
+            set { _pageEnd = value; }
+        }
+
+        public PdfTextReader GetPdfTextReader(int startPage, int endPage)
+        {
+            // The reader copies the current line and page end flags; later changes to this
+            // document do not affect it.
+            PdfTextReader output = new PdfTextReader(this, startPage, endPage);
+            output.OutputLineEnd = _lineEnd;
+            output.OutputPageEnd = _pageEnd;
+
+            return output;
+        }
+
+        public PdfTextReader GetPdfTextReader(int page)
+        {
+            PdfTextReader output = new PdfTextReader(this, page, page);
+            output.OutputLineEnd = _lineEnd;
+            output.OutputPageEnd = _pageEnd;
+
+            return output;
+        }
+
+        public PdfTextReader GetPdfTextReader()
+        {
+            PdfTextReader output;
+            // An empty document gives a last page of -1, so the reader range is 0 to -1.
+            int lastPage = _pageCount - 1;
+
+            output = new PdfTextReader(this, 0, lastPage);
+            output.OutputLineEnd = _lineEnd;
+            output.OutputPageEnd = _pageEnd;
+
+            return output;
+        }
+
+        private void SetLicense()
+        {
+            if (LicenseManager.CurrentContext.UsageMode == LicenseUsageMode.Designtime)
+            {
+                lock (typeof(LicenseManager))
+                {
+                    LicenseContext saveCurrentContext = LicenseManager.CurrentContext;
+                    try
+                    {
+                        LicenseManager.CurrentContext = new AtalaLicenseContext();
+                        LicenseManager.LockContext(_licenseManagerLock);
+                        ValidateLicense();
+                    }
+                    finally
+                    {
+                        LicenseManager.UnlockContext(_licenseManagerLock);
+                        LicenseManager.CurrentContext = saveCurrentContext;
+                    }
+                }
+            }
+            else
+            {
+                ValidateLicense();
+            }
+        }
+
+        private void ValidateLicense()
+        {
+            AtalaLicense lic;
+            License propLic = null;
+            // The check always uses the PdfDecoder license type, whatever object is being created.
+            if (LicenseManager.IsValid(typeof(PdfDecoder), this, out propLic))
+            {
+                lic = (AtalaLicense)propLic;
+                if (lic.ErrorString != null)
+                {
+                    throw new AtalasoftLicenseException(typeof(PdfDecoder), this, lic.ErrorString);
+                }
+                else
+                {
+                    if (lic.GetFlag("Evaluation") != null && lic.Expiration != DateTime.MinValue)
+                    {
+                        DateTime now = DateTime.Today;
+                        TimeSpan timeLeft = lic.Expiration - now;
+
+                        // Whole days remaining; zero or less means the evaluation is over.
+                        if (timeLeft.Days <= 0)
+                        {
+                            throw new AtalasoftLicenseException(typeof(PdfDecoder), this, "The Atalasoft dotImage PDF evaluation has expired.  Please purchase a license from www.atalasoft.example.");
+                        }
+                        else
+                        {
+                            _evaluationDays = timeLeft.Days;
+                        }
+                    }
+                }
+            }
+
+            if (propLic != null)
+            {
+                propLic.Dispose();
+            }
+        }
+
+        protected static void Initialize()
+        {
+            Module1.ReleaseFoxitStreamLibrary(Module1.GetFoxitStreamLibrary());
+        }
+
+        /// <summary>
+        /// Does nothing if the adapter produced no document, leaving the page count at its prior
+        /// value.
+        /// </summary>
+        protected void MakePages()
+        {
+            void* pdfDoc = _streamAdapter.GetPdf();
+            if (pdfDoc != null)
+            {
+                int pageCount = Module1.GetStreamPageCount(Module1.GetFoxitStreamLibrary(), pdfDoc);
+                _pageCount = pageCount;
+
+                // Every slot starts as null, so pages are created on demand while indexes still
+                // line up with page numbers.
+                _pages = new ArrayList(pageCount);
+                for (int i = 0; i < _pageCount; i++)
+                {
+                    _pages.Add(null);
+                }
+            }
+        }
+    }
+}
