@@ -35,17 +35,17 @@ internal partial class Module1
 	internal static b.ValueHandle valueHandle;
 
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@ABV01@@Z", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBase* CopyStdString(std.StdStringBase* A_0, std.StdStringBase* A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??1?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@XZ", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void DestroyStdString(std.StdStringBase* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="?c_str@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEPBDXZ", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe sbyte* GetStdStringChars(std.StdStringBase* A_0);
@@ -65,156 +65,137 @@ internal partial class Module1
 		return GetStdStringChars((std.StdStringBase*)((nint)h + 12));
 	}
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="CopyNativeCopier", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.NativeCopier* CopyNativeCopier(std.NativeCopier* A_0, std.NativeCopier* A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="CopyNativeMover", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.NativeMover* CopyNativeMover(std.NativeMover* A_0, std.NativeMover* A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("libc", CallingConvention=CallingConvention.Cdecl, EntryPoint="free", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void delete(void* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("libc", CallingConvention=CallingConvention.Cdecl, EntryPoint="free", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FreeNativeArray(void* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??0exception@std@@QAE@ABV01@@Z", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.exception* CopyStdException(std.exception* A_0, std.exception* A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??1exception@std@@UAE@XZ", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void DestroyStdException(std.exception* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@XZ", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBase* ConstructStdString(std.StdStringBase* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="ResetStdString", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBase* ResetStdString(std.StdStringBase* A_0, sbyte A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="__CxxQueryExceptionSize", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int __CxxQueryExceptionSize();
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="__CxxDetectRethrow", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __CxxDetectRethrow(void* A_0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int FPDF_GetPageColorType(void* A_0);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDF_CloseDocument(void* A_0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void FPDF_RenderPageBitmap_Annots(void* A_0, void* A_1, int A_2, int A_3, int A_4, int A_5, int A_6, int A_7, int A_8);
-
+	[DllImport("pdfium", EntryPoint="FPDFPage_GetRotation")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDF_GetPageRotate(void* A_0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void FPDF_FreeMemory(void* A_0);
-
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="__CxxUnregisterExceptionObject", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void __CxxUnregisterExceptionObject(void* A_0, int A_1);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* FPDF_GetImageStartPos(void* A_0);
-
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="__CxxExceptionFilter", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __CxxExceptionFilter(void* A_0, void* A_1, int A_2, void* A_3);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* FPDF_LoadPage(void* A_0, int A_1);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* FPDF_LoadCustomDocument(FPDF_FILEACCESS* A_0, sbyte* A_1);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe double FPDF_GetPageHeight(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDFBitmap_Destroy(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void FPDF_DestroyLibrary();
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="__CxxRegisterExceptionObject", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __CxxRegisterExceptionObject(void* A_0, void* A_1);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDF_ClosePage(void* A_0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void FPDF_GetPageBox(void* A_0, sbyte* A_1, float* A_2, float* A_3, float* A_4, float* A_5);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* FPDFBitmap_CreateEx(int A_0, int A_1, int A_2, void* A_3, int A_4);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void FPDFBitmap_FillRect(void* A_0, int A_1, int A_2, int A_3, int A_4, int A_5, int A_6, int A_7, int A_8);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint FPDF_GetLastError();
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("libc", CallingConvention=CallingConvention.Cdecl, EntryPoint="malloc", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* AllocateNativeArray(uint A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe double FPDF_GetPageWidth(void* A_0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void FPDF_GetNextImage(void* A_0, void** A_1, tagBITMAPINFO** A_2, int* A_3, void** A_4, int* A_5, float* A_6);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDF_GetPageCount(void* A_0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int FPDF_IsSingleImagePage(void* A_0);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint FPDF_GetMetaText(void* A_0, sbyte* A_1, void* A_2, uint A_3);
@@ -227,12 +208,12 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int __crt_dll_initialize();
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="GetModuleHandleA", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HINSTANCE__* GetModuleHandleA(sbyte* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="InterlockedExchange", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int InterlockedExchange(int* A_0, int A_1);
@@ -241,173 +222,171 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDF_UnlockDLL(sbyte* A_0, sbyte* A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="InterlockedCompareExchange", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int InterlockedCompareExchange(int* A_0, int A_1, int A_2);
 
+	[DllImport("pdfium", EntryPoint="FPDF_InitLibraryWithConfig")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDF_InitLibrary(void* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@PBD@Z", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBase* ConstructStdStringFromChars(std.StdStringBase* A_0, sbyte* A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("libc", CallingConvention=CallingConvention.Cdecl, EntryPoint="malloc", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* @new(uint A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="_CxxThrowException", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void _CxxThrowException(void* A_0, _s__ThrowInfo* A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="_invalid_parameter_noinfo", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void _invalid_parameter_noinfo();
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??0exception@std@@QAE@ABQBD@Z", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.exception* ConstructStdExceptionFromMessage(std.exception* A_0, sbyte** A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.ThisCall, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??0exception@std@@QAE@XZ", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.exception* ConstructStdException(std.exception* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("gdi32.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="DeleteDC", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteDC(HDC__* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("gdi32.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="GetDeviceCaps", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetDeviceCaps(HDC__* A_0, int A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("gdi32.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="CreateDCA", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HDC__* CreateDCA(sbyte* A_0, sbyte* A_1, sbyte* A_2, _devicemodeA* A_3);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDFText_FindClose(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_FindNext(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_GetSchCount(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_GetSchResultIndex(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_FindPrev(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDFText_ClosePage(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* FPDFText_LoadPage(void* A_0);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int FPDFFont_GetDescent(void* A_0);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDFText_GetRect(void* A_0, int A_1, double* A_2, double* A_3, double* A_4, double* A_5);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* FPDFText_GetFont(void* A_0, int A_1);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDFText_GetCharBox(void* A_0, int A_1, double* A_2, double* A_3, double* A_4, double* A_5);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* FPDFText_FindStart(void* A_0, ushort* A_1, uint A_2, int A_3);
 
+	[DllImport("pdfium", EntryPoint="FPDFText_GetCharOrigin")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDFText_GetOrigin(void* A_0, int A_1, double* A_2, double* A_3);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_GetCharIndexAtPos(void* A_0, double A_1, double A_2, double A_3, double A_4);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe double FPDFText_GetFontSize(void* A_0, int A_1);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int FPDFText_CountBoundedSegments(void* A_0, double A_1, double A_2, double A_3, double A_4);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_CountChars(void* A_0);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_CountRects(void* A_0, int A_1, int A_2);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDF_PageToDevice(void* A_0, int A_1, int A_2, int A_3, int A_4, int A_5, double A_6, double A_7, int* A_8, int* A_9);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_GetBoundedText(void* A_0, double A_1, double A_2, double A_3, double A_4, ushort* A_5, int A_6);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FPDF_DeviceToPage(void* A_0, int A_1, int A_2, int A_3, int A_4, int A_5, int A_6, int A_7, double* A_8, double* A_9);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe sbyte* FPDFFont_GetName(void* A_0);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_GetText(void* A_0, int A_1, int A_2, ushort* A_3);
 
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint FPDFText_GetUnicode(void* A_0, int A_1);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void FPDFText_GetBoundedSegment(void* A_0, int A_1, int* A_2, int* A_3);
-
+	[DllImport("pdfium")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FPDFText_IsGenerated(void* A_0, int A_1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int FPDFFont_GetAscent(void* A_0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _getFiberPtrId();
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="_amsg_exit", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void _amsg_exit(int A_0);
@@ -416,62 +395,62 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void __security_init_cookie();
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+	[DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, EntryPoint="Sleep", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcm90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="ThrowModuleLoadException", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleLoadException(string A_0, Exception A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcm90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="ThrowModuleLoadException", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleLoadException(string A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcm90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="ReportModuleLoadFailure", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ReportModuleLoadFailure();
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcm90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="ThrowModuleUnloadException", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void ThrowModuleUnloadException(Exception A_0, Exception A_1);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcm90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="RegisterModuleUninitializer", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void RegisterModuleUninitializer(EventHandler A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="_cexit", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void _cexit();
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="__FrameUnwindFilter", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="?terminate@@YAXXZ", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void terminate();
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="_encode_pointer", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _encode_pointer(void* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="_decode_pointer", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _decode_pointer(void* A_0);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[DllImport("msvcr90.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="_encoded_null", SetLastError=true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _encoded_null();
@@ -506,7 +485,7 @@ internal partial class Module1
 
 	static internal unsafe void ReleaseFoxitLibrary(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h)
 	{
-		td(tc());
+		ReleaseFoxitStreamLibrary(GetFoxitStreamLibrary());
 	}
 
 	static internal unsafe double GetPdfPageWidth(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage)
@@ -565,14 +544,14 @@ internal partial class Module1
 		*h = (int)(val * num);
 	}
 
-	static internal unsafe Atalasoft.Imaging.IxvedexImage RenderFrameFromDocument(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, int frameIndex, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, int annotFlags)
+	static internal unsafe Atalasoft.Imaging.AtalaImage RenderFrameFromDocument(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, int frameIndex, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, int annotFlags)
 	{
 		// A single process-wide lock serialises every call into the engine. The page is loaded,
 		// rendered and closed while the lock is held, so no other thread can touch the engine
 		// mid-render.
 		Monitor.Enter(FoxitMonitor.Get());
 		void* intPtr;
-		IxvedexImage result;
+		AtalaImage result;
 		try
 		{
 			intPtr = FPDF_LoadPage(pdf, frameIndex);
@@ -580,7 +559,7 @@ internal partial class Module1
 			// receives null rather than an exception.
 			if (intPtr != null)
 			{
-				IxvedexImage ixvedexImage = sf(h, intPtr, smoothingMode, resolution, annotFlags);
+				AtalaImage ixvedexImage = sf(h, intPtr, smoothingMode, resolution, annotFlags);
 				// The page is closed only after the rendered image has been produced, because the
 				// render reads from the open page.
 				FPDF_ClosePage(intPtr);
@@ -598,11 +577,11 @@ internal partial class Module1
 		return result;
 	}
 
-	static internal unsafe Atalasoft.Imaging.IxvedexImage RenderRegionFromDocument(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, int frameIndex, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, Rectangle region, int annotFlags)
+	static internal unsafe Atalasoft.Imaging.AtalaImage RenderRegionFromDocument(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, int frameIndex, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, Rectangle region, int annotFlags)
 	{
 		Monitor.Enter(FoxitMonitor.Get());
 		void* intPtr;
-		IxvedexImage result;
+		AtalaImage result;
 		try
 		{
 			intPtr = FPDF_LoadPage(pdf, frameIndex);
@@ -610,7 +589,7 @@ internal partial class Module1
 			{
 				// This calls a method that takes the same lock again. That is allowed because
 				// Monitor locks are re-entrant for the owning thread.
-				IxvedexImage ixvedexImage = RenderRegionFromPage(h, intPtr, smoothingMode, resolution, region, annotFlags);
+				AtalaImage ixvedexImage = RenderRegionFromPage(h, intPtr, smoothingMode, resolution, region, annotFlags);
 				FPDF_ClosePage(intPtr);
 				result = ixvedexImage;
 			}
@@ -626,19 +605,19 @@ internal partial class Module1
 		return result;
 	}
 
-	static internal unsafe Atalasoft.Imaging.IxvedexImage RenderRegionFromPage(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, Rectangle region, int annotFlags)
+	static internal unsafe Atalasoft.Imaging.AtalaImage RenderRegionFromPage(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, Rectangle region, int annotFlags)
 	{
 		// Re-entering the lock here lets this method be called both on its own and from the
 		// document-level region render, which already holds the lock.
 		Monitor.Enter(FoxitMonitor.Get());
-		Atalasoft.Imaging.IxvedexImage result;
+		Atalasoft.Imaging.AtalaImage result;
 		try
 		{
-			IxvedexImage obj = null;
+			AtalaImage obj = null;
 			// A null page produces a null image instead of calling into the engine.
 			if (pdfPage != null)
 			{
-				obj = sh(h, pdfPage, resolution, region, annotFlags, false);
+				obj = RenderPageBitmap(h, pdfPage, resolution, region, annotFlags, false);
 			}
 			result = obj;
 		}
@@ -1492,4 +1471,295 @@ internal partial class Module1
 		IntPtr functionPointer = moduleHandle.ResolveMethodHandle((int)methodToken).GetFunctionPointer();
 		return (delegate*<void*>)functionPointer.ToPointer();
 	}
+
+	// Module start-up and shut-down state read by the helpers above. No job runs these members.
+	internal static bool pv;
+	internal static bool pw;
+	internal static bool pz;
+	internal static bool qi;
+	internal static int qa;
+	internal static uint qo;
+	internal unsafe static delegate*<void>* qp;
+	internal unsafe static delegate*<void>* qq;
+	internal static __enative_startup_state qs;
+	internal static uint __native_dllmain_reason = uint.MaxValue;
+	internal static uint __native_vcclrit_reason = uint.MaxValue;
+	private static bool exitListInitialized;
+
+	/// <summary>
+	/// Runs the callback when the process exits.
+	/// </summary>
+	static internal unsafe void _atexit_m(delegate*<void> func)
+	{
+		IntPtr callback = (IntPtr)func;
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => ((delegate*<void>)callback)();
+	}
+
+	/// <summary>
+	/// Runs the callback when this application domain is unloaded.
+	/// </summary>
+	static internal unsafe void _atexit_m_appdomain(delegate*<void> func)
+	{
+		IntPtr callback = (IntPtr)func;
+		AppDomain.CurrentDomain.DomainUnload += (sender, e) => ((delegate*<void>)callback)();
+	}
+
+	// The callbacks registered above are run by the runtime's own exit events.
+	static internal void _app_exit_callback()
+	{
+	}
+
+	static internal void _exit_callback()
+	{
+	}
+
+	static internal bool vb()
+	{
+		return false;
+	}
+
+	static internal bool vc()
+	{
+		return false;
+	}
+
+	static internal void vf()
+	{
+	}
+
+	static internal unsafe void vt(b.LanguageSupport* this_ptr)
+	{
+	}
+
+	static internal void vw()
+	{
+	}
+
+	static internal void wh()
+	{
+		exitListInitialized = true;
+	}
+
+	static internal bool wi()
+	{
+		return exitListInitialized;
+	}
+
+	static internal void wm()
+	{
+	}
+
+	static internal unsafe void wu(b.ValueHandle* this_ptr, object value)
+	{
+		*(void**)this_ptr = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+	}
+
+	static internal void uf()
+	{
+		throw new InvalidOperationException("vector<T> too long");
+	}
+
+	static internal unsafe void** ug(std.NativeAssigner* _Al, uint _Count)
+	{
+		return (void**)@new(_Count * 4);
+	}
+
+	private unsafe static Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* foxitLibrary;
+	private unsafe static Atalasoft.Imaging.Codec.Pdf.FoxitStreamLibrary* foxitStreamLibrary;
+
+	/// <summary>
+	/// Starts the engine the first time it is asked for; the engine is destroyed at process exit.
+	/// </summary>
+	static internal unsafe Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* GetFoxitLibrary()
+	{
+		lock (FoxitMonitor.Get())
+		{
+			if (foxitLibrary == null)
+			{
+				FPDF_InitLibrary(null);
+				foxitLibrary = PassThroughFoxitLibrary((Atalasoft.Imaging.Codec.Pdf.FoxitLibrary*)Marshal.AllocHGlobal(sizeof(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary)));
+				RegisterLibraryExitHook();
+			}
+			return foxitLibrary;
+		}
+	}
+
+	static internal unsafe Atalasoft.Imaging.Codec.Pdf.FoxitStreamLibrary* GetFoxitStreamLibrary()
+	{
+		lock (FoxitMonitor.Get())
+		{
+			if (foxitStreamLibrary == null)
+			{
+				FPDF_InitLibrary(null);
+				foxitStreamLibrary = PassThroughStreamLibrary((Atalasoft.Imaging.Codec.Pdf.FoxitStreamLibrary*)Marshal.AllocHGlobal(sizeof(Atalasoft.Imaging.Codec.Pdf.FoxitStreamLibrary)));
+				RegisterDestroyLibraryAtExit();
+			}
+			return foxitStreamLibrary;
+		}
+	}
+
+	/// <summary>
+	/// The engine stays started until process exit, so releasing a handle frees nothing.
+	/// </summary>
+	static internal unsafe void ReleaseFoxitStreamLibrary(Atalasoft.Imaging.Codec.Pdf.FoxitStreamLibrary* h)
+	{
+	}
+
+	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+	internal unsafe delegate int GetBlockCallback(void* param, nuint position, byte* buffer, nuint size);
+
+	/// <summary>
+	/// The engine's read callback, kept alive for the life of the process.
+	/// </summary>
+	private static unsafe readonly GetBlockCallback getBlock = (param, position, buffer, size) => ReadStreamAdapter(param, (uint)position, buffer, (uint)size);
+	internal static readonly IntPtr ob = Marshal.GetFunctionPointerForDelegate(getBlock);
+
+	/// <summary>
+	/// Opens the document that the stream holds. A wrong or missing password throws; any other
+	/// failure leaves the adapter without a document.
+	/// </summary>
+	static internal unsafe StreamAdapter CreateStreamAdapter(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* library, System.IO.Stream stream, FPDF_FILEACCESS* streamInfo, string password)
+	{
+		StreamAdapter adapter = new StreamAdapter(stream, streamInfo);
+		IntPtr pwd = Marshal.StringToHGlobalAnsi(password);
+		try
+		{
+			lock (FoxitMonitor.Get())
+			{
+				void* pdf = FPDF_LoadCustomDocument(streamInfo, (sbyte*)pwd);
+				// 4 is the engine's password error.
+				if (pdf == null && FPDF_GetLastError() == 4)
+				{
+					adapter.Dispose();
+					throw new WrongPasswordException("The password is missing or wrong.");
+				}
+				adapter.SetPdf(pdf);
+			}
+		}
+		finally
+		{
+			Marshal.FreeHGlobal(pwd);
+		}
+		return adapter;
+	}
+
+	/// <summary>
+	/// Renders the given pixel region of the page, at dpi, on a white background.
+	/// </summary>
+	static internal unsafe AtalaImage RenderPageBitmap(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* library, void* pdfPage, int dpi, Rectangle region, int annotFlags, [MarshalAs(UnmanagedType.U1)] bool force32bgra)
+	{
+		lock (FoxitMonitor.Get())
+		{
+			int width, height;
+			GetPageSizeInPixels(library, pdfPage, dpi, &width, &height);
+			AtalaImage image = new AtalaImage(region.Width, region.Height, GetPixelFormatForPage(library, pdfPage, force32bgra));
+			Bitmap bitmap = image.Bitmap;
+			System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new Rectangle(0, 0, region.Width, region.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat);
+			try
+			{
+				void* pdfBitmap = FPDFBitmap_CreateEx(region.Width, region.Height, GetBytesPerPixelForPage(library, pdfPage, force32bgra), data.Scan0.ToPointer(), data.Stride);
+				FPDFBitmap_FillRect(pdfBitmap, 0, 0, region.Width, region.Height, 255, 255, 255, 255);
+				FPDF_RenderPageBitmap_Annots(pdfBitmap, pdfPage, -region.X, -region.Y, width, height, 0, 0, annotFlags);
+				FPDFBitmap_Destroy(pdfBitmap);
+			}
+			finally
+			{
+				bitmap.UnlockBits(data);
+			}
+			return image;
+		}
+	}
+
+	static internal unsafe AtalaImage sf(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, int annotFlags)
+	{
+		int width, height;
+		GetPageSizeInPixels(h, pdfPage, resolution, &width, &height);
+		return RenderPageBitmap(h, pdfPage, resolution, new Rectangle(0, 0, width, height), annotFlags, false);
+	}
+
+	/// <summary>
+	/// The named page box in device pixels of the page rendered whole at dpi.
+	/// </summary>
+	static internal unsafe Rectangle GetPageBoxInPixels(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, Atalasoft.Imaging.Codec.Pdf.PageBoundary boundary, int dpi)
+	{
+		int width, height, x1, y1, x2, y2;
+		float left, bottom, right, top;
+		GetPageSizeInPixels(h, pdfPage, dpi, &width, &height);
+		string name = boundary == Atalasoft.Imaging.Codec.Pdf.PageBoundary.Default ? "CropBox" : boundary.ToString();
+		lock (FoxitMonitor.Get())
+		{
+			fixed (byte* box = System.Text.Encoding.ASCII.GetBytes(name + "\0"))
+			{
+				FPDF_GetPageBox(pdfPage, (sbyte*)box, &left, &bottom, &right, &top);
+			}
+			FPDF_PageToDevice(pdfPage, 0, 0, width, height, 0, left, bottom, &x1, &y1);
+			FPDF_PageToDevice(pdfPage, 0, 0, width, height, 0, right, top, &x2, &y2);
+		}
+		return Rectangle.FromLTRB(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(x1, x2), Math.Max(y1, y2));
+	}
+
+	/// <summary>
+	/// One of the document's information strings ("Author", "Title", ...).
+	/// </summary>
+	static internal unsafe string GetMetaText(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, string tag)
+	{
+		lock (FoxitMonitor.Get())
+		{
+			fixed (byte* name = System.Text.Encoding.ASCII.GetBytes(tag + "\0"))
+			{
+				byte[] text = new byte[FPDF_GetMetaText(pdf, (sbyte*)name, null, 0)];
+				fixed (byte* buffer = text)
+				{
+					FPDF_GetMetaText(pdf, (sbyte*)name, buffer, (uint)text.Length);
+				}
+				return System.Text.Encoding.Unicode.GetString(text).TrimEnd('\0');
+			}
+		}
+	}
+
+	/// <summary>
+	/// Each image on the page with its pixels and its placement on the page.
+	/// </summary>
+	static internal unsafe ExtractedImageInfo[] ExtractPageImages(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* library, void* pdfPage)
+	{
+		System.Collections.ArrayList images = new System.Collections.ArrayList();
+		lock (FoxitMonitor.Get())
+		{
+			void* pos = FPDF_GetImageStartPos(pdfPage);
+			while (pos != null)
+			{
+				tagBITMAPINFO* info;
+				void* bits;
+				int infoSize, bitsSize;
+				float* m = stackalloc float[6];
+				FPDF_GetNextImage(pdfPage, &pos, &info, &infoSize, &bits, &bitsSize, m);
+				try
+				{
+					int height = Math.Abs(info->biHeight);
+					AtalaImage image = new AtalaImage(info->biWidth, height, GetPixelFormatForBitsPerPixel(library, info->biBitCount));
+					Bitmap bitmap = image.Bitmap;
+					if (info->biClrUsed != 0)
+					{
+						System.Drawing.Imaging.ColorPalette palette = bitmap.Palette;
+						for (int i = 0; i < info->biClrUsed; i++)
+							palette.Entries[i] = Color.FromArgb(255, Color.FromArgb((int)(&info->bmiColors)[i]));
+						bitmap.Palette = palette;
+					}
+					System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new Rectangle(0, 0, info->biWidth, height), System.Drawing.Imaging.ImageLockMode.WriteOnly, bitmap.PixelFormat);
+					int stride = bitsSize / height;
+					for (int y = 0; y < height; y++)
+						Buffer.MemoryCopy((byte*)bits + y * stride, (byte*)data.Scan0 + y * data.Stride, data.Stride, Math.Min(stride, data.Stride));
+					bitmap.UnlockBits(data);
+					images.Add(new ExtractedImageInfo(image, new System.Drawing.Drawing2D.Matrix(m[0], m[1], m[2], m[3], m[4], m[5])));
+				}
+				finally
+				{
+					FPDF_FreeMemory(info);
+					FPDF_FreeMemory(bits);
+				}
+			}
+		}
+		return (ExtractedImageInfo[])images.ToArray(typeof(ExtractedImageInfo));
+	}
 }
+

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Collections;
+using System.IO;
 
 using Atalasoft.Imaging;
 using Atalasoft.Imaging.Codec.Pdf;
@@ -27,6 +28,59 @@ namespace Atalasoft.Pdf.TextExtract
         static PdfTextDocument()
         {
             PdfTextDocument.Initialize();
+        }
+
+        public PdfTextDocument(Stream stream) : this(stream, null)
+        {
+        }
+
+        /// <summary>
+        /// The license is checked before the stream is opened; a wrong password throws
+        /// WrongPasswordException.
+        /// </summary>
+        public PdfTextDocument(Stream stream, string password)
+        {
+            SetLicense();
+            _streamInfo = (FPDF_FILEACCESS*)Module1.@new((uint)sizeof(FPDF_FILEACCESS));
+            _streamAdapter = Module1.CreateStreamAdapter(Module1.GetFoxitLibrary(), stream, _streamInfo, password);
+            MakePages();
+        }
+
+        /// <summary>
+        /// The page is loaded on first use and kept until the document is disposed.
+        /// </summary>
+        public PdfTextPage GetPage(int index)
+        {
+            PdfTextPage page = (PdfTextPage)_pages[index];
+            if (page == null)
+            {
+                void* pdfPage = Module1.LoadStreamPageLocked(Module1.GetFoxitStreamLibrary(), _streamAdapter.GetPdf(), index);
+                lock (FoxitMonitor.Get())
+                {
+                    page = new PdfTextPage(pdfPage, Module1.FPDFText_LoadPage(pdfPage));
+                }
+                _pages[index] = page;
+            }
+            return page;
+        }
+
+        protected void DisposePages(bool disposing)
+        {
+            if (_pages != null)
+            {
+                foreach (PdfTextPage page in _pages)
+                {
+                    if (page != null)
+                    {
+                        lock (FoxitMonitor.Get())
+                        {
+                            Module1.FPDFText_ClosePage(page.TextPage);
+                        }
+                        Module1.CloseStreamPageLocked(Module1.GetFoxitStreamLibrary(), page.PdfPage);
+                        page.Dispose();
+                    }
+                }
+            }
         }
 
         protected virtual void Dispose(bool disposing)

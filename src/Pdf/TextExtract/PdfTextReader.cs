@@ -15,6 +15,12 @@ namespace Atalasoft.Pdf.TextExtract
         int _offset;
         int _endOfPage;
         bool _disposed;
+        int _next = NoChar;
+
+        /// <summary>
+        /// Marks that no character has been looked ahead by Peek.
+        /// </summary>
+        const int NoChar = -2;
 
         bool _lineEnd = false;
         bool _pageEnd = false;
@@ -61,6 +67,8 @@ namespace Atalasoft.Pdf.TextExtract
                         outChr = (char)12;
                         return true;
                     }
+                    // An empty page has no character to read, so the offset is tested again.
+                    continue;
                 }
 
                 char c = _curPage.CharAt(_offset++);
@@ -91,5 +99,41 @@ namespace Atalasoft.Pdf.TextExtract
 		PdfTextReader()
 		{
 		}
+
+        /// <summary>
+        /// Reads pages startPage to endPage, both included; the first page is loaded by the first
+        /// read.
+        /// </summary>
+        internal PdfTextReader(PdfTextDocument document, int startPage, int endPage)
+        {
+            _document = document;
+            _curPageNum = startPage - 1;
+            _endPageNum = endPage;
+            _offset = 0;
+            _endOfPage = 0;
+        }
+
+        public override int Peek()
+        {
+            char c;
+            if (_next == NoChar)
+            {
+                _next = GetChar(out c) ? c : -1;
+            }
+            return _next;
+        }
+
+        public override int Read()
+        {
+            int c = Peek();
+            _next = NoChar;
+            return c;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            _disposed = true;
+            base.Dispose(disposing);
+        }
     }
 }

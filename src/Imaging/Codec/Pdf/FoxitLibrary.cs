@@ -3,10 +3,31 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using Atalasoft.Imaging;
 using Atalasoft.Imaging.Codec;
-using Atalasoft.Imaging.Codec.Tiff;
 
 namespace Atalasoft.Imaging.Codec.Pdf
 {
+    /// <summary>
+    /// The engine, started once for the process: rendering and images use this handle.
+    /// </summary>
+    internal struct FoxitLibrary
+    {
+    }
+
+    /// <summary>
+    /// The same engine, as used for documents read from streams and for text extraction.
+    /// </summary>
+    internal struct FoxitStreamLibrary
+    {
+    }
+
+    /// <summary>
+    /// Holds the address of an engine bitmap handle.
+    /// </summary>
+    internal unsafe struct BitmapGuard
+    {
+        internal void** Bitmap;
+    }
+
     internal class FoxitMonitor
     {
         /// <summary>
@@ -41,5 +62,16 @@ namespace Atalasoft.Imaging.Codec.Pdf
         public WrongPasswordException(string message) : base(message)
         {
         }
+    }
+}
+
+namespace Atalasoft.Pdf.TextExtract
+{
+    /// <summary>
+    /// Holds a native UTF-16 text buffer.
+    /// </summary>
+    internal unsafe struct TextExtractBuffer
+    {
+        internal ushort* Text;
     }
 }

@@ -58,6 +58,14 @@ namespace Atalasoft.Imaging.Codec.Pdf
             _height = Module1.GetPdfPageHeight(library, pdfPage);
         }
 
+        internal void* PdfPage
+        {
+            get
+            {
+                return _pdfPage;
+            }
+        }
+
         internal bool IsLoaded
         {
             get
@@ -186,6 +194,23 @@ namespace Atalasoft.Imaging.Codec.Pdf
         {
             // band size of -1 means "one band"
             return Draw(graphics, PageBoundary.Default, null, -1);
+        }
+
+        /// <summary>
+        /// Draws the chosen page box at the graphics' resolution, from its origin, in bands of
+        /// bandSize rows (-1 for one band). Null settings mean the defaults.
+        /// </summary>
+        public Summary Draw(Graphics graphics, PageBoundary pageBoundary, RenderSettings renderSettings, int bandSize)
+        {
+            if (renderSettings == null) {
+                renderSettings = new RenderSettings();
+            }
+
+            void* pdfPage = GetPdfPage();
+            Rectangle bounds = Module1.GetPageBoxInPixels(Module1.GetFoxitLibrary(), pdfPage, pageBoundary, (int)graphics.DpiX);
+            Size dstSize = new Size(bounds.Width, (int)(bounds.Height * graphics.DpiY / graphics.DpiX));
+            Render(graphics, pdfPage, bounds, (int)renderSettings.AnnotationSettings, bounds.Size, dstSize, bandSize);
+            return new Summary();
         }
 
         public ExtractedImageInfo[] ExtractImages()

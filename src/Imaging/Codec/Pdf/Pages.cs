@@ -19,13 +19,13 @@ namespace Atalasoft.Imaging.Codec.Pdf
         private bool _disposed;
 
         /// <summary>
-        /// Allocates the 12-byte native file-access block that the stream adapter fills in; the
-        /// password may be null.
+        /// Allocates the native file-access block that the stream adapter fills in; the password
+        /// may be null.
         /// </summary>
         private void ConstructStream(Stream stream, string password)
         {
             FoxitLibrary* library = Module1.GetFoxitLibrary();
-            void* streamInfo = Module1.@new(12u);
+            void* streamInfo = Module1.@new((uint)sizeof(FPDF_FILEACCESS));
             _streamInfo = (FPDF_FILEACCESS*)streamInfo;
             _streamAdapter = Module1.CreateStreamAdapter(library, stream, (FPDF_FILEACCESS*)streamInfo, password);
         }
@@ -75,6 +75,65 @@ namespace Atalasoft.Imaging.Codec.Pdf
             {
                 _parentDocument = value;
                 MakePages(value);
+            }
+        }
+
+        internal void* Pdf
+        {
+            get
+            {
+                return _streamAdapter.GetPdf();
+            }
+        }
+
+        /// <summary>
+        /// One unloaded page per page of the document; none when the document did not open.
+        /// </summary>
+        private void MakePages(Document document)
+        {
+            void* pdf = _streamAdapter.GetPdf();
+            if (pdf != null)
+            {
+                _pageCount = Module1.GetPageCount(Module1.GetFoxitLibrary(), pdf);
+                for (int i = 0; i < _pageCount; i++)
+                {
+                    InnerList.Add(new Page(document));
+                }
+            }
+        }
+
+        internal void LoadPage(int index)
+        {
+            Page page = (Page)InnerList[index];
+            if (!page.IsLoaded)
+            {
+                page.LoadPage(Module1.LoadPageLocked(Module1.GetFoxitLibrary(), _streamAdapter.GetPdf(), index));
+            }
+        }
+
+        /// <summary>
+        /// Closes the loaded pages, then the document, then frees the file-access block.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!_disposed)
+            {
+                _disposed = true;
+                FoxitLibrary* library = Module1.GetFoxitLibrary();
+                foreach (Page page in InnerList)
+                {
+                    if (page.IsLoaded)
+                    {
+                        Module1.ClosePageLocked(library, page.PdfPage);
+                    }
+                }
+
+                if (disposing)
+                {
+                    _streamAdapter.Dispose();
+                }
+
+                Module1.delete(_streamInfo);
             }
         }
 

@@ -89,6 +89,25 @@ namespace Atalasoft.Imaging.Codec.Pdf
             return Read(stream, 0, progress);
         }
 
+        public override unsafe AtalaImage Read(Stream stream, int frameIndex, ProgressEventHandler progress)
+        {
+            Document doc = new Document(stream, _password);
+            try {
+                return Module1.RenderFrameFromDocument(Module1.GetFoxitLibrary(), doc.Pages.Pdf, frameIndex, _smoothingMode, _resolution, (int)_renderSettings.AnnotationSettings);
+            }
+            finally {
+                doc.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The display resolution cannot be asked of the system here; 96 dpi is what Document uses.
+        /// </summary>
+        private static int GetDefaultResolution()
+        {
+            return 96;
+        }
+
         public string Password
         {
             get

@@ -18,6 +18,29 @@ namespace Atalasoft.Imaging.Codec.Pdf
         private string _subject;
         private string _title;
 
+        /// <summary>
+        /// The frame's size in pixels and pixel format at the resolution, the frame count and the
+        /// document's information strings.
+        /// </summary>
+        internal unsafe PdfImageInfo(int resolution, Document doc, int frameIndex)
+        {
+            FoxitLibrary* library = Module1.GetFoxitLibrary();
+            void* pdfPage = doc.Pages[frameIndex].PdfPage;
+            void* pdf = doc.Pages.Pdf;
+            int width, height;
+            Module1.GetPageSizeInPixels(library, pdfPage, resolution, &width, &height);
+            Size = new System.Drawing.Size(width, height);
+            FrameCount = doc.Pages.Count;
+            PixelFormat = Module1.GetPixelFormatForPage(library, pdfPage, false);
+            Resolution = new Dpi(resolution, resolution, ResolutionUnit.DotsPerInch);
+            _author = Module1.GetMetaText(library, pdf, "Author");
+            _creator = Module1.GetMetaText(library, pdf, "Creator");
+            _keywords = Module1.GetMetaText(library, pdf, "Keywords");
+            _producer = Module1.GetMetaText(library, pdf, "Producer");
+            _subject = Module1.GetMetaText(library, pdf, "Subject");
+            _title = Module1.GetMetaText(library, pdf, "Title");
+        }
+
         public string Author
         {
             get

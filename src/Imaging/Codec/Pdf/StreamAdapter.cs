@@ -32,7 +32,7 @@ namespace Atalasoft.Imaging.Codec.Pdf {
                 this.RemoveRealCallback(_objectID);
                 void* h = _pdf;
                 if (h != (void*)0) {
-                    Module1.CloseStreamDocumentLocked(Module1.tc(), h);
+                    Module1.CloseStreamDocumentLocked(Module1.GetFoxitStreamLibrary(), h);
                     _pdf = (void*)0;
                 }
                 _disposed = true;
@@ -54,6 +54,47 @@ namespace Atalasoft.Imaging.Codec.Pdf {
 
         private static Hashtable _IOCBTable = new Hashtable();
         private static Int32     _IOCBId    = 0;
+
+        private int AddRealCallbacks() {
+            lock (_IOCBTable) {
+                _IOCBId++;
+                _IOCBTable[_IOCBId] = this;
+                return _IOCBId;
+            }
+        }
+
+        private void RemoveRealCallback(int objectID) {
+            lock (_IOCBTable) {
+                _IOCBTable.Remove(objectID);
+            }
+        }
+
+        /// <summary>
+        /// Serves the engine's read of count bytes at position from the stream of the adapter with
+        /// this id; returns 1 when they were all read, else 0.
+        /// </summary>
+        public static int Read(IntPtr objectID, int position, IntPtr buffer, int count) {
+            StreamAdapter adapter;
+            lock (_IOCBTable) {
+                adapter = (StreamAdapter)_IOCBTable[objectID.ToInt32()];
+            }
+            if (adapter == null) {
+                return 0;
+            }
+            Stream stream = adapter._stream;
+            byte[] data = new byte[count];
+            int read = 0;
+            stream.Position = position;
+            while (read < count) {
+                int n = stream.Read(data, read, count - read);
+                if (n == 0) {
+                    return 0;
+                }
+                read += n;
+            }
+            Marshal.Copy(data, 0, buffer, count);
+            return 1;
+        }
 
         public void ForceFinalize() {
             GC.SuppressFinalize(this);
