@@ -62,7 +62,7 @@ namespace Pdf.Tests
         {
             using (Document doc = new Document(new MemoryStream(new byte[] { 1, 2, 3 })))
             {
-                Assert.Equal(0, doc.Pages.Count);
+                Assert.Empty(doc.Pages);
             }
         }
     }
