@@ -1,4 +1,3 @@
-using System.IO;
 using Atalasoft.Pdf.TextExtract;
 using Xunit;
 
@@ -6,15 +5,10 @@ namespace Pdf.Tests
 {
     public class TextSearchTests
     {
-        private static PdfTextDocument Open()
-        {
-            return new PdfTextDocument(File.OpenRead("Data/sample.pdf"));
-        }
-
         [Fact]
         public void GivesTheFontOfACharacter()
         {
-            using (PdfTextDocument doc = Open())
+            using (PdfTextDocument doc = TextTests.Open())
             {
                 PdfTextFont helvetica = doc.GetPage(0).GetFont(0);
                 PdfTextFont times = doc.GetPage(0).GetFont(13);
@@ -28,7 +22,7 @@ namespace Pdf.Tests
         [Fact]
         public void SegmentsCoverTheCharactersInsideTheRectangle()
         {
-            using (PdfTextDocument doc = Open())
+            using (PdfTextDocument doc = TextTests.Open())
             {
                 // "Second" is set in 24-point Times from (72, 650) and ends near x 142.7.
                 PdfTextSegment[] segments = doc.GetPage(0).GetBoundedSegments(70, 675, 143, 645);
@@ -45,7 +39,7 @@ namespace Pdf.Tests
         [Fact]
         public void SearchStepsThroughTheHits()
         {
-            using (PdfTextDocument doc = Open())
+            using (PdfTextDocument doc = TextTests.Open())
             using (PdfSearchResults results = doc.GetPage(0).Find("apple", 0))
             {
                 Assert.True(results.FindNext());
@@ -61,7 +55,7 @@ namespace Pdf.Tests
         [Fact]
         public void SearchForAbsentTextFindsNothing()
         {
-            using (PdfTextDocument doc = Open())
+            using (PdfTextDocument doc = TextTests.Open())
             using (PdfSearchResults results = doc.GetPage(0).Find("pear", 0))
             {
                 Assert.False(results.FindNext());

@@ -8,7 +8,7 @@ namespace Pdf.Tests
 {
     public class TextTests
     {
-        private static PdfTextDocument Open()
+        internal static PdfTextDocument Open()
         {
             return new PdfTextDocument(File.OpenRead("Data/sample.pdf"));
         }
