@@ -133,7 +133,8 @@ internal partial class Module1
 		void* bitmap = FPDFImageObj_GetBitmap(imageObject);
 		int width = FPDFBitmap_GetWidth(bitmap);
 		int height = FPDFBitmap_GetHeight(bitmap);
-		int bitCount = FPDFBitmap_GetFormat(bitmap) == FPDFBitmap_BGR ? 24 : FPDFBitmap_GetFormat(bitmap) == 1 ? 8 : 32;
+		int format = FPDFBitmap_GetFormat(bitmap);
+		int bitCount = format == FPDFBitmap_BGR ? 24 : format == 1 ? 8 : 32;
 		int colors = bitCount == 8 ? 256 : 0;
 		*A_3 = sizeof(tagBITMAPINFO) + Math.Max(0, colors - 1) * 4;
 		tagBITMAPINFO* info = (tagBITMAPINFO*)Marshal.AllocHGlobal(*A_3);
@@ -145,8 +146,9 @@ internal partial class Module1
 		*A_5 = stride * height;
 		byte* bits = (byte*)Marshal.AllocHGlobal(*A_5);
 		byte* source = FPDFBitmap_GetBuffer(bitmap);
+		int sourceStride = FPDFBitmap_GetStride(bitmap);
 		for (int y = 0; y < height; y++)
-			Buffer.MemoryCopy(source + y * FPDFBitmap_GetStride(bitmap), bits + y * stride, stride, width * bitCount / 8);
+			Buffer.MemoryCopy(source + y * sourceStride, bits + y * stride, stride, width * bitCount / 8);
 		FPDFBitmap_Destroy(bitmap);
 		*A_2 = info;
 		*A_4 = bits;
