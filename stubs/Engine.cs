@@ -11,6 +11,7 @@ internal partial class Module1
 	private const int FPDFBitmap_BGR = 2;
 
 	[DllImport("pdfium")] private static extern unsafe void FPDF_RenderPageBitmap(void* bitmap, void* page, int start_x, int start_y, int size_x, int size_y, int rotate, int flags);
+	[DllImport("pdfium")] private static extern unsafe void FPDF_RenderPageBitmapWithMatrix(void* bitmap, void* page, float* matrix, float* clipping, int flags);
 	[DllImport("pdfium", EntryPoint="FPDFBitmap_FillRect")] private static extern unsafe int PdfiumFillRect(void* bitmap, int left, int top, int width, int height, nuint color);
 	[DllImport("pdfium")] private static extern unsafe byte* FPDFBitmap_GetBuffer(void* bitmap);
 	[DllImport("pdfium")] private static extern unsafe int FPDFBitmap_GetWidth(void* bitmap);
@@ -65,10 +66,13 @@ internal partial class Module1
 		return result;
 	}
 
-	/// <summary>Arguments: bitmap, page, start x and y, size x and y, rotation, flags, annotation mask.</summary>
+	/// <summary>Arguments: bitmap, page, start x and y, size x and y, rotation (0 from every caller), flags,
+	/// annotation mask. Clips to the whole bitmap, so what lies outside the page's visible box shows too.</summary>
 	public static unsafe void FPDF_RenderPageBitmap_Annots(void* A_0, void* A_1, int A_2, int A_3, int A_4, int A_5, int A_6, int A_7, int A_8)
 	{
-		FPDF_RenderPageBitmap(A_0, A_1, A_2, A_3, A_4, A_5, A_6, A_8 != 0 ? A_7 | FPDF_ANNOT : A_7);
+		float* matrix = stackalloc float[] { (float)(A_4 / FPDF_GetPageWidth(A_1)), 0, 0, (float)(A_5 / FPDF_GetPageHeight(A_1)), A_2, A_3 };
+		float* clip = stackalloc float[] { 0, 0, FPDFBitmap_GetWidth(A_0), FPDFBitmap_GetHeight(A_0) };
+		FPDF_RenderPageBitmapWithMatrix(A_0, A_1, matrix, clip, A_8 != 0 ? A_7 | FPDF_ANNOT : A_7);
 	}
 
 	/// <summary>Fills a rectangle with the colour given as red, green, blue and alpha.</summary>

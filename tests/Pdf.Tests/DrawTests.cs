@@ -55,13 +55,17 @@ namespace Pdf.Tests
         public void DrawsOnlyTheChosenBox()
         {
             // The trim box is the page's upper right quarter; the gray image starts at its left
-            // edge, 50 points below its top, with a black third first.
+            // edge, 50 points below its top, with a black third first. The crop box ends at x 130,
+            // inside the image's middle (gray) third.
             Bitmap trim = Draw(3, PageBoundary.TrimBox, -1);
             Assert.Equal(Color.Black.ToArgb(), trim.GetPixel(10, 65).ToArgb());
             Assert.Equal(Color.Lime.ToArgb(), trim.GetPixel(150, 150).ToArgb());
             Bitmap crop = Draw(3, PageBoundary.Default, -1);
             Assert.Equal(Color.White.ToArgb(), crop.GetPixel(10, 65).ToArgb());
             Assert.Equal(Color.Black.ToArgb(), crop.GetPixel(110, 65).ToArgb());
+            Assert.Equal(Color.Lime.ToArgb(), crop.GetPixel(135, 65).ToArgb());
+            Bitmap media = Draw(3, PageBoundary.MediaBox, -1);
+            Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), media.GetPixel(135, 65).ToArgb());
         }
     }
 }

@@ -57,8 +57,10 @@ namespace Pdf.Tests
         {
             using (PdfTextDocument doc = TextTests.Open())
             using (PdfSearchResults results = doc.GetPage(0).Find("pear", 0))
+            using (PdfSearchResults empty = doc.GetPage(0).Find("", 0))
             {
                 Assert.False(results.FindNext());
+                Assert.False(empty.FindNext());
             }
         }
     }

@@ -78,7 +78,7 @@ namespace Atalasoft.Pdf.TextExtract
 
         /// <summary>
         /// Starts a search for the text from the character index; step through the hits with the
-        /// results' FindNext and FindPrevious.
+        /// results' FindNext and FindPrevious. An empty text finds nothing.
         /// </summary>
         public PdfSearchResults Find(string text, int startIndex)
         {
@@ -92,7 +92,7 @@ namespace Atalasoft.Pdf.TextExtract
             Module1.SetTextExtractBuffer(&buffer, array);
             lock (FoxitMonitor.Get())
             {
-                return new PdfSearchResults(Module1.FPDFText_FindStart(_textPage, array, 0, startIndex), buffer);
+                return new PdfSearchResults(text.Length == 0 ? null : Module1.FPDFText_FindStart(_textPage, array, 0, startIndex), buffer);
             }
         }
 
