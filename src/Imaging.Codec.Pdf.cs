@@ -559,11 +559,16 @@ internal partial class Module1
 			// receives null rather than an exception.
 			if (intPtr != null)
 			{
-				AtalaImage ixvedexImage = sf(h, intPtr, smoothingMode, resolution, annotFlags);
 				// The page is closed only after the rendered image has been produced, because the
 				// render reads from the open page.
-				FPDF_ClosePage(intPtr);
-				result = ixvedexImage;
+				try
+				{
+					result = sf(h, intPtr, smoothingMode, resolution, annotFlags);
+				}
+				finally
+				{
+					FPDF_ClosePage(intPtr);
+				}
 			}
 			else
 			{
@@ -589,9 +594,14 @@ internal partial class Module1
 			{
 				// This calls a method that takes the same lock again. That is allowed because
 				// Monitor locks are re-entrant for the owning thread.
-				AtalaImage ixvedexImage = RenderRegionFromPage(h, intPtr, smoothingMode, resolution, region, annotFlags);
-				FPDF_ClosePage(intPtr);
-				result = ixvedexImage;
+				try
+				{
+					result = RenderRegionFromPage(h, intPtr, smoothingMode, resolution, region, annotFlags);
+				}
+				finally
+				{
+					FPDF_ClosePage(intPtr);
+				}
 			}
 			else
 			{
