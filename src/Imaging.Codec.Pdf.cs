@@ -14,17 +14,17 @@ internal partial class Module1
 	[FixedAddressValueType]
 	internal static int exitGuardFlag;
 	[FixedAddressValueType]
-	internal static b.Progress.State unloadProgressState;
+	internal static CrtImplementationDetails.Progress.State unloadProgressState;
 	[FixedAddressValueType]
 	internal static bool pendingFlag;
 	[FixedAddressValueType]
-	internal static b.Progress.State exitProgressState;
+	internal static CrtImplementationDetails.Progress.State exitProgressState;
 	[FixedAddressValueType]
 	internal static int exitHookRegistered;
 	[FixedAddressValueType]
-	internal static b.Progress.State initProgressState;
+	internal static CrtImplementationDetails.Progress.State initProgressState;
 	[FixedAddressValueType]
-	internal static b.Progress.State startupProgressState;
+	internal static CrtImplementationDetails.Progress.State startupProgressState;
 	[FixedAddressValueType]
 	internal unsafe static delegate*<void>* __onexitbegin_app_domain;
 	[FixedAddressValueType]
@@ -32,7 +32,7 @@ internal partial class Module1
 	[FixedAddressValueType]
 	internal static uint __exit_list_size_app_domain;
 	[FixedAddressValueType]
-	internal static b.ValueHandle valueHandle;
+	internal static CrtImplementationDetails.ValueHandle valueHandle;
 
 
 	[DllImport("msvcp90.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@ABV01@@Z", SetLastError=true)]
@@ -563,7 +563,7 @@ internal partial class Module1
 				// render reads from the open page.
 				try
 				{
-					result = sf(h, intPtr, smoothingMode, resolution, annotFlags);
+					result = RenderWholePage(h, intPtr, smoothingMode, resolution, annotFlags);
 				}
 				finally
 				{
@@ -660,7 +660,7 @@ internal partial class Module1
 		return result;
 	}
 
-	static internal unsafe int GetBytesPerPixelForPage(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, [MarshalAs(UnmanagedType.U1)] bool force32bgra)
+	static internal unsafe int GetBitmapFormatForPage(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, [MarshalAs(UnmanagedType.U1)] bool force32bgra)
 	{
 		// The same precedence applies as for the pixel format: forcing wins and yields 4, colour
 		// type 1 yields 1, and anything else returns the starting value.
@@ -982,9 +982,9 @@ internal partial class Module1
 		// 1073741823 * 4 = 4294967292.
 		if (1073741823 < _Capacity)
 		{
-			uf();
+			ThrowVectorTooLong();
 		}
-		void** ptr = ug((std.NativeAssigner*)this_ptr, _Capacity);
+		void** ptr = AllocateVectorBuffer((std.NativeAssigner*)this_ptr, _Capacity);
 		*(int*)((byte*)this_ptr + 4) = (int)ptr;
 		*(int*)((byte*)this_ptr + 8) = (int)ptr;
 		*(int*)((byte*)this_ptr + 12) = (int)ptr + (int)_Capacity * 4;
@@ -1173,13 +1173,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	static internal bool ShouldRunExitCallbacks()
 	{
-		return (vb() && !pv) || (vc() && !pz && qs == __enative_startup_state.__uninitialized);
+		return (HasPerProcess() && !initializedPerProcess) || (HasNative() && !initializedNative && nativeStartupState == __enative_startup_state.__uninitialized);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	static internal bool IsExitPending()
 	{
-		return pw;
+		return exitPending;
 	}
 
 	static internal void ResetExitHookRegistered()
@@ -1199,32 +1199,32 @@ internal partial class Module1
 
 	static internal void ResetOnexitProgressState()
 	{
-		initProgressState = b.Progress.State.Initial;
+		initProgressState = CrtImplementationDetails.Progress.State.Initial;
 	}
 
 	static internal void ResetExitProgressState()
 	{
-		exitProgressState = b.Progress.State.Initial;
+		exitProgressState = CrtImplementationDetails.Progress.State.Initial;
 	}
 
 	static internal void ResetStartupProgressState()
 	{
-		startupProgressState = b.Progress.State.Initial;
+		startupProgressState = CrtImplementationDetails.Progress.State.Initial;
 	}
 
 	static internal void ResetUnloadProgressState()
 	{
-		unloadProgressState = b.Progress.State.Initial;
+		unloadProgressState = CrtImplementationDetails.Progress.State.Initial;
 	}
 
-	static internal unsafe void ReportDefaultAppDomainLoadFailure(b.LanguageSupport *this_ptr)
+	static internal unsafe void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport *this_ptr)
 	{
 		SetGcHandleTarget((GcHandleSlot*)this_ptr, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		vf();
+		RunDefaultAppDomainInitializer();
 	}
 
 	[DebuggerStepThrough]
-	static internal unsafe void ReportUnloadRegistrationFailure(b.LanguageSupport *this_ptr)
+	static internal unsafe void InitializeUninitializer(CrtImplementationDetails.LanguageSupport *this_ptr)
 	{
 		SetGcHandleTarget((GcHandleSlot*)this_ptr, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(new EventHandler(OnAppDomainUnload));
@@ -1238,14 +1238,14 @@ internal partial class Module1
 	static internal unsafe int RunExitCleanup(void* cookie)
 	{
 		_exit_callback();
-		pv = false;
-		if (qi)
+		initializedPerProcess = false;
+		if (initializedNativeFromConstructor)
 		{
 			_cexit();
-			qs = __enative_startup_state.__uninitialized;
-			qi = false;
+			nativeStartupState = __enative_startup_state.__uninitialized;
+			initializedNativeFromConstructor = false;
 		}
-		pz = false;
+		initializedNative = false;
 		return 0;
 	}
 
@@ -1259,28 +1259,28 @@ internal partial class Module1
 		{
 			// The shared count is decremented before the exit callback runs. Only the caller that
 			// takes it to zero performs the final step afterwards.
-			bool flag = Interlocked.Decrement(ref qa) == 0;
+			bool flag = Interlocked.Decrement(ref domainCount) == 0;
 			_app_exit_callback();
 			if (flag)
 			{
-				vw();
+				UninitializeDefaultDomain();
 			}
 		}
 	}
 
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	static internal unsafe void HandleUnloadException(b.LanguageSupport *this_ptr, Exception innerException)
+	static internal unsafe void HandleUnloadException(CrtImplementationDetails.LanguageSupport *this_ptr, Exception innerException)
 	{
 		try
 		{
 			// Mirrors the unload path, so that a failed load still gives back the count it took.
 			// Any exception raised during this cleanup is reported together with the original one.
-			bool flag = Interlocked.Decrement(ref qa) == 0;
+			bool flag = Interlocked.Decrement(ref domainCount) == 0;
 			InvokeAppExitCallback();
 			if (flag)
 			{
-				vw();
+				UninitializeDefaultDomain();
 			}
 		}
 		catch (Exception ex)
@@ -1295,7 +1295,7 @@ internal partial class Module1
 
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-	static internal unsafe void RegisterUnloadEvents(b.LanguageSupport *this_ptr)
+	static internal unsafe void InitializeModule(CrtImplementationDetails.LanguageSupport *this_ptr)
 	{
 		bool flag = false;
 		// The increment sits in the finally block of a constrained region so that it cannot be
@@ -1313,10 +1313,10 @@ internal partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref qa);
+				Interlocked.Increment(ref domainCount);
 				flag = true;
 			}
-			vt(this_ptr);
+			RunInitializers(this_ptr);
 		}
 		catch (Exception ex)
 		{
@@ -1342,13 +1342,13 @@ internal partial class Module1
 		}
 	}
 
-	static internal unsafe b.LanguageSupport* AllocLanguageHandleHolder(b.LanguageSupport* h)
+	static internal unsafe CrtImplementationDetails.LanguageSupport* AllocLanguageHandleHolder(CrtImplementationDetails.LanguageSupport* h)
 	{
 		AllocGcHandle((GcHandleSlot*)h);
 		return h;
 	}
 
-	static internal unsafe void FreeLanguageHandleHolder(b.LanguageSupport* h)
+	static internal unsafe void FreeLanguageHandleHolder(CrtImplementationDetails.LanguageSupport* h)
 	{
 		FreeGcHandle((GcHandleSlot*)h);
 	}
@@ -1393,7 +1393,7 @@ internal partial class Module1
 
 	static internal unsafe void RegisterAppDomainExitCallback()
 	{
-		_atexit_m_appdomain((delegate*<void>)&wm);
+		_atexit_m_appdomain((delegate*<void>)&AppDomainExitCallback);
 	}
 
 	[DebuggerStepThrough]
@@ -1402,11 +1402,11 @@ internal partial class Module1
 	{
 		// Initialisation is attempted only if it has not happened yet. The result is checked
 		// again, so a failed attempt returns false.
-		if (!wi())
+		if (!IsExitListInitialized())
 		{
-			wh();
+			InitializeExitList();
 		}
-		return wi();
+		return IsExitListInitialized();
 	}
 
 	[DebuggerStepThrough]
@@ -1420,9 +1420,9 @@ internal partial class Module1
 			// set to 32. The start pointer is stored encoded, and the end pointer starts equal to
 			// it to mark an empty list.
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			qp = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
-			qq = qp;
-			qo = 32;
+			exitListBegin = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
+			exitListEnd = exitListBegin;
+			exitListSize = 32;
 			num = 1;
 		}
 		return num;
@@ -1447,14 +1447,14 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	static internal unsafe void SetValueHandle(b.ValueHandle *this_ptr, object value)
+	static internal unsafe void SetValueHandle(CrtImplementationDetails.ValueHandle *this_ptr, object value)
 	{
 		*(void**)this_ptr = null;
-		wu(this_ptr, value);
+		AllocValueHandle(this_ptr, value);
 	}
 
 	[DebuggerStepThrough]
-	static internal unsafe ValueType GetValueFromHandle(b.ValueHandle *this_ptr)
+	static internal unsafe ValueType GetValueFromHandle(CrtImplementationDetails.ValueHandle *this_ptr)
 	{
 		void* num = *(void**)this_ptr;
 		// An empty slot yields null instead of resolving a handle.
@@ -1470,7 +1470,7 @@ internal partial class Module1
 	static internal ModuleHandle GetThisModuleHandle()
 	{
 		// The module is found through a type that is known to live in it.
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	[DebuggerStepThrough]
@@ -1482,16 +1482,16 @@ internal partial class Module1
 		return (delegate*<void*>)functionPointer.ToPointer();
 	}
 
-	// Module start-up and shut-down state read by the helpers above. No job runs these members.
-	internal static bool pv;
-	internal static bool pw;
-	internal static bool pz;
-	internal static bool qi;
-	internal static int qa;
-	internal static uint qo;
-	internal unsafe static delegate*<void>* qp;
-	internal unsafe static delegate*<void>* qq;
-	internal static __enative_startup_state qs;
+	// Module start-up and shut-down state read by the helpers above. Nothing in this library runs them.
+	internal static bool initializedPerProcess;
+	internal static bool exitPending;
+	internal static bool initializedNative;
+	internal static bool initializedNativeFromConstructor;
+	internal static int domainCount;
+	internal static uint exitListSize;
+	internal unsafe static delegate*<void>* exitListBegin;
+	internal unsafe static delegate*<void>* exitListEnd;
+	internal static __enative_startup_state nativeStartupState;
 	internal static uint __native_dllmain_reason = uint.MaxValue;
 	internal static uint __native_vcclrit_reason = uint.MaxValue;
 	private static bool exitListInitialized;
@@ -1523,53 +1523,53 @@ internal partial class Module1
 	{
 	}
 
-	static internal bool vb()
+	static internal bool HasPerProcess()
 	{
 		return false;
 	}
 
-	static internal bool vc()
+	static internal bool HasNative()
 	{
 		return false;
 	}
 
-	static internal void vf()
+	static internal void RunDefaultAppDomainInitializer()
 	{
 	}
 
-	static internal unsafe void vt(b.LanguageSupport* this_ptr)
+	static internal unsafe void RunInitializers(CrtImplementationDetails.LanguageSupport* this_ptr)
 	{
 	}
 
-	static internal void vw()
+	static internal void UninitializeDefaultDomain()
 	{
 	}
 
-	static internal void wh()
+	static internal void InitializeExitList()
 	{
 		exitListInitialized = true;
 	}
 
-	static internal bool wi()
+	static internal bool IsExitListInitialized()
 	{
 		return exitListInitialized;
 	}
 
-	static internal void wm()
+	static internal void AppDomainExitCallback()
 	{
 	}
 
-	static internal unsafe void wu(b.ValueHandle* this_ptr, object value)
+	static internal unsafe void AllocValueHandle(CrtImplementationDetails.ValueHandle* this_ptr, object value)
 	{
 		*(void**)this_ptr = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	static internal void uf()
+	static internal void ThrowVectorTooLong()
 	{
 		throw new InvalidOperationException("vector<T> too long");
 	}
 
-	static internal unsafe void** ug(std.NativeAssigner* _Al, uint _Count)
+	static internal unsafe void** AllocateVectorBuffer(std.NativeAssigner* _Al, uint _Count)
 	{
 		return (void**)@new(_Count * 4);
 	}
@@ -1622,7 +1622,7 @@ internal partial class Module1
 	/// The engine's read callback, kept alive for the life of the process.
 	/// </summary>
 	private static unsafe readonly GetBlockCallback getBlock = (param, position, buffer, size) => ReadStreamAdapter(param, (uint)position, buffer, (uint)size);
-	internal static readonly IntPtr ob = Marshal.GetFunctionPointerForDelegate(getBlock);
+	internal static readonly IntPtr GetBlockPointer = Marshal.GetFunctionPointerForDelegate(getBlock);
 
 	/// <summary>
 	/// Opens the document that the stream holds. A wrong or missing password throws; any other
@@ -1667,7 +1667,7 @@ internal partial class Module1
 			System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new Rectangle(0, 0, region.Width, region.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat);
 			try
 			{
-				void* pdfBitmap = FPDFBitmap_CreateEx(region.Width, region.Height, GetBytesPerPixelForPage(library, pdfPage, force32bgra), data.Scan0.ToPointer(), data.Stride);
+				void* pdfBitmap = FPDFBitmap_CreateEx(region.Width, region.Height, GetBitmapFormatForPage(library, pdfPage, force32bgra), data.Scan0.ToPointer(), data.Stride);
 				FPDFBitmap_FillRect(pdfBitmap, 0, 0, region.Width, region.Height, 255, 255, 255, 255);
 				FPDF_RenderPageBitmap_Annots(pdfBitmap, pdfPage, -region.X, -region.Y, width, height, 0, 0, annotFlags);
 				FPDFBitmap_Destroy(pdfBitmap);
@@ -1680,7 +1680,7 @@ internal partial class Module1
 		}
 	}
 
-	static internal unsafe AtalaImage sf(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, int annotFlags)
+	static internal unsafe AtalaImage RenderWholePage(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, int annotFlags)
 	{
 		int width, height;
 		GetPageSizeInPixels(h, pdfPage, resolution, &width, &height);

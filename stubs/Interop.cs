@@ -1,6 +1,6 @@
 // Stand-in: the C++ runtime and Windows types that the engine declarations in Module1 name.
 // Only FPDF_FILEACCESS (PDFium's layout) and tagBITMAPINFO (a Windows DIB header) carry fields,
-// since the stream and image jobs use them; the others are empty placeholders for pointers.
+// since reading a stream and extracting images use them; the others are empty placeholders for pointers.
 using System;
 using System.Runtime.InteropServices;
 
@@ -21,7 +21,7 @@ namespace std
 	internal struct _Unchanged_checked_iterator_base_type_tag { }
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
 	internal struct LanguageSupport { }
 	internal struct ValueHandle { }

@@ -21,7 +21,7 @@ namespace Atalasoft.Imaging.Codec.Pdf {
             // This id goes to the engine as Param and is removed again on dispose.
             _objectID = this.AddRealCallbacks();
             (*streamInfo).FileSize  = (uint)stream.Length;
-            (*streamInfo).GetBlock  = Module1.ob;
+            (*streamInfo).GetBlock  = Module1.GetBlockPointer;
             (*streamInfo).Param     = this._objectID;
         }
 
