@@ -517,7 +517,7 @@ internal partial class Module1
 	{
 		// PDF coordinates are in points, and there are 72 points per inch, so pixels = points / 72
 		// * dpi, truncated toward zero. For example, 612 points at 150 dpi gives 1275 pixels.
-		return (int)(coord / 72.0 * (double)resolution);
+		return (int)(coord / 72.0 * resolution);
 	}
 
 	static internal unsafe void RectangleToPixels(RectangleF bounds, int resolution, int* x, int* y, int* w, int* h)
@@ -525,23 +525,20 @@ internal partial class Module1
 		// Each edge is converted independently and truncated. For example, a 100 x 50 point region
 		// at 300 dpi becomes 416 x 208 pixels, because 416.67 and 208.33 both drop their
 		// fractions.
-		double val = resolution;
-		*x = (int)(bounds.Left / 72.0 * val);
-		*y = (int)(bounds.Top / 72.0 * val);
-		*w = (int)(bounds.Width / 72.0 * val);
-		*h = (int)(bounds.Height / 72.0 * val);
+		*x = (int)(bounds.Left / 72.0 * resolution);
+		*y = (int)(bounds.Top / 72.0 * resolution);
+		*w = (int)(bounds.Width / 72.0 * resolution);
+		*h = (int)(bounds.Height / 72.0 * resolution);
 	}
 
 	static internal unsafe void GetPageSizeInPixels(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* library, void* pdfPage, int resolution, int* w, int* h)
 	{
-		double num;
 		// Page size in points is turned into inches first and then scaled by the resolution. For
 		// example, a 612 x 792 point page at 96 dpi yields 816 x 1056 pixels.
-		double num2 = FPDF_GetPageWidth(pdfPage) / 72.0;
-		double val = FPDF_GetPageHeight(pdfPage) / 72.0;
-		num = resolution;
-		*w = (int)(num2 * num);
-		*h = (int)(val * num);
+		double widthInches = FPDF_GetPageWidth(pdfPage) / 72.0;
+		double heightInches = FPDF_GetPageHeight(pdfPage) / 72.0;
+		*w = (int)(widthInches * resolution);
+		*h = (int)(heightInches * resolution);
 	}
 
 	static internal unsafe Atalasoft.Imaging.AtalaImage RenderFrameFromDocument(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, int frameIndex, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, int annotFlags)
@@ -550,24 +547,24 @@ internal partial class Module1
 		// rendered and closed while the lock is held, so no other thread can touch the engine
 		// mid-render.
 		Monitor.Enter(FoxitMonitor.Get());
-		void* intPtr;
+		void* pdfPage;
 		AtalaImage result;
 		try
 		{
-			intPtr = FPDF_LoadPage(pdf, frameIndex);
+			pdfPage = FPDF_LoadPage(pdf, frameIndex);
 			// A null page handle means the engine could not load that frame. The caller then
 			// receives null rather than an exception.
-			if (intPtr != null)
+			if (pdfPage != null)
 			{
 				// The page is closed only after the rendered image has been produced, because the
 				// render reads from the open page.
 				try
 				{
-					result = RenderWholePage(h, intPtr, smoothingMode, resolution, annotFlags);
+					result = RenderWholePage(h, pdfPage, smoothingMode, resolution, annotFlags);
 				}
 				finally
 				{
-					FPDF_ClosePage(intPtr);
+					FPDF_ClosePage(pdfPage);
 				}
 			}
 			else
@@ -585,22 +582,22 @@ internal partial class Module1
 	static internal unsafe Atalasoft.Imaging.AtalaImage RenderRegionFromDocument(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, int frameIndex, System.Drawing.Drawing2D.SmoothingMode smoothingMode, int resolution, Rectangle region, int annotFlags)
 	{
 		Monitor.Enter(FoxitMonitor.Get());
-		void* intPtr;
+		void* pdfPage;
 		AtalaImage result;
 		try
 		{
-			intPtr = FPDF_LoadPage(pdf, frameIndex);
-			if (intPtr != null)
+			pdfPage = FPDF_LoadPage(pdf, frameIndex);
+			if (pdfPage != null)
 			{
 				// This calls a method that takes the same lock again. That is allowed because
 				// Monitor locks are re-entrant for the owning thread.
 				try
 				{
-					result = RenderRegionFromPage(h, intPtr, smoothingMode, resolution, region, annotFlags);
+					result = RenderRegionFromPage(h, pdfPage, smoothingMode, resolution, region, annotFlags);
 				}
 				finally
 				{
-					FPDF_ClosePage(intPtr);
+					FPDF_ClosePage(pdfPage);
 				}
 			}
 			else
@@ -623,13 +620,12 @@ internal partial class Module1
 		Atalasoft.Imaging.AtalaImage result;
 		try
 		{
-			AtalaImage obj = null;
+			result = null;
 			// A null page produces a null image instead of calling into the engine.
 			if (pdfPage != null)
 			{
-				obj = RenderPageBitmap(h, pdfPage, resolution, region, annotFlags, false);
+				result = RenderPageBitmap(h, pdfPage, resolution, region, annotFlags, false);
 			}
-			result = obj;
 		}
 		finally
 		{
@@ -643,43 +639,33 @@ internal partial class Module1
 		// The format defaults to 24-bit BGR. Forcing 32-bit BGRA overrides whatever the page
 		// reports. Otherwise, only colour type 1 switches the result to 8-bit grayscale.
 		PixelFormat result = PixelFormat.Pixel24bppBgr;
-		int num = FPDF_GetPageColorType(pdfPage);
+		int colorType = FPDF_GetPageColorType(pdfPage);
 		if (force32bgra)
 		{
 			result = PixelFormat.Pixel32bppBgra;
 		}
-		else
+		else if (colorType == 1)
 		{
-			switch (num)
-			{
-			case 1:
-				result = PixelFormat.Pixel8bppGrayscale;
-				break;
-			}
+			result = PixelFormat.Pixel8bppGrayscale;
 		}
 		return result;
 	}
 
 	static internal unsafe int GetBitmapFormatForPage(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage, [MarshalAs(UnmanagedType.U1)] bool force32bgra)
 	{
-		// The same precedence applies as for the pixel format: forcing wins and yields 4, colour
-		// type 1 yields 1, and anything else returns the starting value.
-		int num = 2;
-		int num2 = FPDF_GetPageColorType(pdfPage);
+		// The engine's bitmap format, with the same precedence as the pixel format: forcing wins
+		// and yields 4 (BGRA), colour type 1 yields 1 (gray), and anything else BGR.
+		int format = FPDFBitmap_BGR;
+		int colorType = FPDF_GetPageColorType(pdfPage);
 		if (force32bgra)
 		{
-			num = 4;
+			format = 4;
 		}
-		else
+		else if (colorType == 1)
 		{
-			switch (num2)
-			{
-			case 1:
-				num = 1;
-				break;
-			}
+			format = 1;
 		}
-		return num;
+		return format;
 	}
 
 	static internal unsafe void* LoadPageLocked(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdf, int frameIndex)
@@ -721,27 +707,17 @@ internal partial class Module1
 	static internal unsafe bool IsSingleImagePage(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage)
 	{
 		Monitor.Enter(FoxitMonitor.Get());
-		byte result;
+		bool result;
 		try
 		{
-			int num;
-			// Any non-zero engine result counts as true. It is normalised to 0 or 1 before it
-			// crosses the lock boundary.
-			if (FPDF_IsSingleImagePage(pdfPage) == 0)
-			{
-				num = 0;
-			}
-			else
-			{
-				num = 1;
-			}
-			result = (byte)num;
+			// Any non-zero engine result counts as true.
+			result = FPDF_IsSingleImagePage(pdfPage) != 0;
 		}
 		finally
 		{
 			Monitor.Exit(FoxitMonitor.Get());
 		}
-		return (byte)result != 0;
+		return result;
 	}
 
 	static internal unsafe int GetPageRotation(Atalasoft.Imaging.Codec.Pdf.FoxitLibrary* h, void* pdfPage)
@@ -1105,10 +1081,8 @@ internal partial class Module1
 	{
 		// Both native pointers are wrapped unchanged. The object id is handed back so that the
 		// stream adapter can find the stream that belongs to this read.
-		IntPtr intPtr = new IntPtr(buffer);
-		IntPtr intPtr2 = new IntPtr(objectId);
 		// Position and length arrive as uint and are narrowed to int for the managed reader.
-		return StreamAdapter.Read(intPtr2, (int)position, intPtr, (int)numBytes);
+		return StreamAdapter.Read(new IntPtr(objectId), (int)position, new IntPtr(buffer), (int)numBytes);
 	}
 
 	static internal unsafe Atalasoft.Pdf.TextExtract.TextExtractBuffer* SetTextExtractBuffer(Atalasoft.Pdf.TextExtract.TextExtractBuffer* A_0, ushort* array)
@@ -1166,7 +1140,7 @@ internal partial class Module1
 
 	static internal unsafe int KeepCookieAlive(void* cookie)
 	{
-		GC.KeepAlive(2147483647);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 
@@ -1328,8 +1302,7 @@ internal partial class Module1
 			}
 			// The message is read back from the handle so that the load exception names the stage
 			// that failed.
-			string message = GetGcHandleTarget((GcHandleSlot*)this_ptr);
-			ThrowModuleLoadException(message, ex);
+			ThrowModuleLoadException(GetGcHandleTarget((GcHandleSlot*)this_ptr), ex);
 		}
 		catch
 		{
@@ -1337,8 +1310,7 @@ internal partial class Module1
 			{
 				HandleUnloadException(this_ptr, null);
 			}
-			string message2 = GetGcHandleTarget((GcHandleSlot*)this_ptr);
-			ThrowModuleLoadException(message2, null);
+			ThrowModuleLoadException(GetGcHandleTarget((GcHandleSlot*)this_ptr), null);
 		}
 	}
 
@@ -1412,9 +1384,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	static internal unsafe int _initatexit_m()
 	{
-		bool flag = true;
 		int num = 0;
-		if (EnsureExitListInitialized() == flag)
+		if (EnsureExitListInitialized())
 		{
 			// 128 bytes give 32 slots of 4-byte function pointers, which is why the list size is
 			// set to 32. The start pointer is stored encoded, and the end pointer starts equal to
@@ -1431,8 +1402,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	static internal unsafe int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (EnsureExitListInitialized() == flag)
+		if (EnsureExitListInitialized())
 		{
 			// This has the same 32-slot layout as the process list, but it is kept in this
 			// domain's own fields.
@@ -1463,7 +1433,7 @@ internal partial class Module1
 			IntPtr intPtr = new IntPtr(num);
 			return (ValueType)GCHandle.FromIntPtr(intPtr).Target;
 		}
-		return (ValueType)null;
+		return null;
 	}
 
 	[DebuggerStepThrough]
