@@ -94,19 +94,17 @@ namespace Atalasoft.Pdf.TextExtract
 
                 if (disposing)
                 {
-                    StreamAdapter stream = _streamAdapter;
-                    if (stream != null)
+                    if (_streamAdapter != null)
                     {
-                        stream.Dispose();
+                        _streamAdapter.Dispose();
                         _streamAdapter = null;
                     }
                 }
 
                 // The native block is freed even when not disposing, since the GC does not own it.
-                FPDF_FILEACCESS* streamInfo = _streamInfo;
-                if (streamInfo != null)
+                if (_streamInfo != null)
                 {
-                    Module1.delete(streamInfo);
+                    Module1.delete(_streamInfo);
                 }
             }
         }
@@ -159,11 +157,10 @@ namespace Atalasoft.Pdf.TextExtract
 
         public PdfTextReader GetPdfTextReader()
         {
-            PdfTextReader output;
             // An empty document gives a last page of -1, so the reader range is 0 to -1.
             int lastPage = _pageCount - 1;
 
-            output = new PdfTextReader(this, 0, lastPage);
+            PdfTextReader output = new PdfTextReader(this, 0, lastPage);
             output.OutputLineEnd = _lineEnd;
             output.OutputPageEnd = _pageEnd;
 

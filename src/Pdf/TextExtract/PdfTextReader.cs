@@ -55,10 +55,9 @@ namespace Atalasoft.Pdf.TextExtract
                         return false;
                     }
                     _curPageNum++;
-                    PdfTextPage p = _document.GetPage(_curPageNum);
-                    _curPage = p;
+                    _curPage = _document.GetPage(_curPageNum);
 
-                    _endOfPage = p.CharCount; ;
+                    _endOfPage = _curPage.CharCount;
                     _offset = 0;
                     // The form feed is returned before any character of the new page, so a page
                     // that ends in a line break yields LF then FF.

@@ -88,7 +88,7 @@ namespace Atalasoft.Imaging.Codec.Pdf
         {
             if (!_disposed) {
                 if (disposing) {
-                    ((Pages)_pages).Dispose();
+                    _pages.Dispose();
                 }
 
                 _disposed = true;
@@ -98,7 +98,7 @@ namespace Atalasoft.Imaging.Codec.Pdf
         public void Dispose()
         {
             if (!_disposed) {
-                ((Pages)_pages).Dispose();
+                _pages.Dispose();
                 _disposed = true;
             }
 

@@ -48,10 +48,6 @@ namespace Atalasoft.Imaging.Codec.Pdf
 
         internal void LoadPage(void* pdfPage)
         {
-            if (_pdfPage != null) {
-                _pdfPage = null;
-            }
-            
             _pdfPage = pdfPage;
             FoxitLibrary* library = Module1.GetFoxitLibrary();
             _width = Module1.GetPdfPageWidth(library, pdfPage);
@@ -85,7 +81,7 @@ namespace Atalasoft.Imaging.Codec.Pdf
 
             // Source rows per band scale with the destination ratio, in 64-bit to avoid overflow;
             // e.g. source 1000 high, destination 2000, band 500 gives 250 source rows.
-            int srcBandSize = (int)((long)srcSize.Height * (long)bandSize / (long)dstSize.Height);
+            int srcBandSize = (int)((long)srcSize.Height * bandSize / dstSize.Height);
 
             int dstY = 0;
             int srcY = 0;
@@ -106,15 +102,14 @@ namespace Atalasoft.Imaging.Codec.Pdf
                     currSrcHeight = srcSize.Height - srcY;
                 }
 
-                Rectangle rc1 = new Rectangle(bounds.X, bounds.Y + srcY, srcSize.Width, currSrcHeight);
-                Rectangle rc2 = rc1;
+                Rectangle band = new Rectangle(bounds.X, bounds.Y + srcY, srcSize.Width, currSrcHeight);
                 // Each band is rendered at the target's horizontal DPI and disposed straight after
                 // drawing, so only one band bitmap is alive at a time.
-                AtalaImage image = Module1.RenderPageBitmap(library, pdfPage, (int)(graphics.DpiX), rc2, annoSettings, true);
+                AtalaImage image = Module1.RenderPageBitmap(library, pdfPage, (int)(graphics.DpiX), band, annoSettings, true);
                 try {
-                    Rectangle rc3 = new Rectangle(0, 0, srcSize.Width, currSrcHeight);
-                    Rectangle rc4 = new Rectangle(0, dstY, dstSize.Width, currDstHeight);
-                    image.Draw(graphics, rc4, rc3);
+                    Rectangle srcRect = new Rectangle(0, 0, srcSize.Width, currSrcHeight);
+                    Rectangle dstRect = new Rectangle(0, dstY, dstSize.Width, currDstHeight);
+                    image.Draw(graphics, dstRect, srcRect);
                 }
                 finally {
                     image.Dispose();
@@ -140,7 +135,7 @@ namespace Atalasoft.Imaging.Codec.Pdf
         {
             get
             {
-                void* pdfPage = GetPdfPage();
+                GetPdfPage();
                 return _width;
             }
         }
@@ -149,7 +144,7 @@ namespace Atalasoft.Imaging.Codec.Pdf
         {
             get
             {
-                void* pdfPage = GetPdfPage();
+                GetPdfPage();
                 return _height;
             }
         }

@@ -25,9 +25,8 @@ namespace Atalasoft.Imaging.Codec.Pdf
         private void ConstructStream(Stream stream, string password)
         {
             FoxitLibrary* library = Module1.GetFoxitLibrary();
-            void* streamInfo = Module1.@new((uint)sizeof(FPDF_FILEACCESS));
-            _streamInfo = (FPDF_FILEACCESS*)streamInfo;
-            _streamAdapter = Module1.CreateStreamAdapter(library, stream, (FPDF_FILEACCESS*)streamInfo, password);
+            _streamInfo = (FPDF_FILEACCESS*)Module1.@new((uint)sizeof(FPDF_FILEACCESS));
+            _streamAdapter = Module1.CreateStreamAdapter(library, stream, _streamInfo, password);
         }
 
         [Obsolete("Please use PageCollection object")]
