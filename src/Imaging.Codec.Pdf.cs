@@ -1330,37 +1330,31 @@ internal partial class Module1
 	{
 		// The handle is allocated with a null target. Its target is filled in later by the message
 		// setter.
-		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(void**)h = intPtr.ToPointer();
+		*(void**)h = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToPointer();
 		return h;
 	}
 
 	[DebuggerStepThrough]
 	static internal unsafe void FreeGcHandle(GcHandleSlot* h)
 	{
-		IntPtr intPtr = new IntPtr(*(void**)h);
-		GCHandle gCHandle = (GCHandle)intPtr;
 		// After freeing the handle, the slot is set to null so that it no longer holds a stale
 		// handle value.
-		gCHandle.Free();
+		GCHandle.FromIntPtr(new IntPtr(*(void**)h)).Free();
 		*(void**)h = null;
 	}
 
 	[DebuggerStepThrough]
 	static internal unsafe GcHandleSlot* SetGcHandleTarget(GcHandleSlot* h, string t)
 	{
-		IntPtr intPtr = new IntPtr(*(void**)h);
-		GCHandle gCHandle = (GCHandle)intPtr;
+		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)h));
 		// The string is replaced in place, so only the most recent message is kept.
-		gCHandle.Target = t;
+		handle.Target = t;
 		return h;
 	}
 
 	static internal unsafe string GetGcHandleTarget(GcHandleSlot* h)
 	{
-		IntPtr intPtr = new IntPtr(*(void**)h);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (string)gCHandle.Target;
+		return (string)GCHandle.FromIntPtr(new IntPtr(*(void**)h)).Target;
 	}
 
 	static internal unsafe void RegisterAppDomainExitCallback()
@@ -1426,12 +1420,11 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	static internal unsafe ValueType GetValueFromHandle(CrtImplementationDetails.ValueHandle *this_ptr)
 	{
-		void* num = *(void**)this_ptr;
+		void* handle = *(void**)this_ptr;
 		// An empty slot yields null instead of resolving a handle.
-		if (num != null)
+		if (handle != null)
 		{
-			IntPtr intPtr = new IntPtr(num);
-			return (ValueType)GCHandle.FromIntPtr(intPtr).Target;
+			return (ValueType)GCHandle.FromIntPtr(new IntPtr(handle)).Target;
 		}
 		return null;
 	}
