@@ -639,12 +639,11 @@ internal partial class Module1
 		// The format defaults to 24-bit BGR. Forcing 32-bit BGRA overrides whatever the page
 		// reports. Otherwise, only colour type 1 switches the result to 8-bit grayscale.
 		PixelFormat result = PixelFormat.Pixel24bppBgr;
-		int colorType = FPDF_GetPageColorType(pdfPage);
 		if (force32bgra)
 		{
 			result = PixelFormat.Pixel32bppBgra;
 		}
-		else if (colorType == 1)
+		else if (FPDF_GetPageColorType(pdfPage) == 1)
 		{
 			result = PixelFormat.Pixel8bppGrayscale;
 		}
@@ -656,12 +655,11 @@ internal partial class Module1
 		// The engine's bitmap format, with the same precedence as the pixel format: forcing wins
 		// and yields 4 (BGRA), colour type 1 yields 1 (gray), and anything else BGR.
 		int format = FPDFBitmap_BGR;
-		int colorType = FPDF_GetPageColorType(pdfPage);
 		if (force32bgra)
 		{
 			format = 4;
 		}
-		else if (colorType == 1)
+		else if (FPDF_GetPageColorType(pdfPage) == 1)
 		{
 			format = 1;
 		}
